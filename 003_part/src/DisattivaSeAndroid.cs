@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DisattivaSeAndroid : MonoBehaviour {
+
+	void Awake () {
+		gameObject.SetActive(false);
+	}
+}
