@@ -1,0 +1,23 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Ogni test parte da una scena vuota e da salvataggi vuoti; il web va a una porta chiusa di questa macchina.
+public abstract class Base {
+	protected Base() {
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "gioco-test.prefs"));
+		Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:9");
+		Host.Clear();
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.Save();
+	}
+
+	protected static Controller Accendi() {
+		var controller = Avvio.ScenaIniziale().GetComponent<Controller>();
+		Assert.True(Host.Run(5, () => Application.loadedLevelName != ""));
+		return controller;
+	}
+}
