@@ -5,14 +5,26 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Ogni test parte da una scena vuota e da salvataggi vuoti; il web va a una porta chiusa di questa macchina.
-public abstract class Base {
+// Ogni test parte da una scena vuota e da salvataggi vuoti; il web va a una porta chiusa di questa
+// macchina, o al server sostituto se il test lo accende.
+public abstract class Base : IDisposable {
+	ServerFinto server;
+
 	protected Base() {
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "gioco-test.prefs"));
 		Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:9");
 		Host.Clear();
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();
+	}
+
+	public void Dispose() {
+		if (server != null) server.Ferma();
+	}
+
+	protected void AccendiServer() {
+		server = ServerFinto.Avvia();
+		Environment.SetEnvironmentVariable("WWW_SERVER", server.Indirizzo);
 	}
 
 	protected static Controller Accendi() {
