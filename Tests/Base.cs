@@ -11,7 +11,7 @@ public abstract class Base : IDisposable {
 	ServerFinto server;
 
 	protected Base() {
-		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "gioco-test.prefs"));
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(AppContext.BaseDirectory, "gioco-test.prefs"));
 		Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:9");
 		Host.Clear();
 		PlayerPrefs.DeleteAll();
@@ -27,7 +27,7 @@ public abstract class Base : IDisposable {
 		Environment.SetEnvironmentVariable("WWW_SERVER", server.Indirizzo);
 	}
 
-	protected static Controller Accendi() {
+	internal static Controller Accendi() {
 		var controller = Avvio.ScenaIniziale().GetComponent<Controller>();
 		Assert.True(Host.Run(5, () => Application.loadedLevelName != ""));
 		return controller;

@@ -45,8 +45,8 @@ public class GestoreEasyLeaderboard : MonoBehaviour {
 	}
 
 	void PopolaScrollRect(ClasseRigaLeaderboard[] classifica) {
-		righeCreate = new GameObject[100];
-		scriptRigheCreate = new RigaLeaderboard[100];
+		righeCreate = new GameObject[classifica.Length];
+		scriptRigheCreate = new RigaLeaderboard[classifica.Length];
 
 		containerPrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(containerPrefab.GetComponent<RectTransform>().sizeDelta.x ,102f*(rectPrefab.sizeDelta.y / 2 + gap));
 		for(int i = 0; i < righeCreate.Length; i++) {
