@@ -693,7 +693,7 @@ private	GameObject oldPetalo;
 					controller.bestScores[0] = controller.lastScoreUltimo;
 					
 					if(controller.id > 0)	CaricaPunteggio();
-					else 	EasyLeaderboard.instance.RegistraGiocatore(controller.nome, (int idGiocatore) => CaricaPunteggio(), null);
+					else 	EasyLeaderboard.instance.RegistraGiocatore(controller.nome, (int idGiocatore) => { controller.id = idGiocatore; CaricaPunteggio(); }, null);
 
 								
 					
