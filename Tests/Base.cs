@@ -11,7 +11,7 @@ public abstract class Base : IDisposable {
 	ServerFinto server;
 
 	protected Base() {
-		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "gioco-test.prefs"));
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(AppContext.BaseDirectory, "gioco-test.prefs"));
 		Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:9");
 		Host.Clear();
 		PlayerPrefs.DeleteAll();

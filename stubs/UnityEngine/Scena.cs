@@ -17,11 +17,12 @@ namespace UnityEngine {
 		public static void Frame(float seconds = 1f / 60) { Scena.Frame(seconds); }
 
 		// Frame da 1/60 s finché until risponde true o passano seconds (tempo non scalato); risponde until.
+		// Mentre una richiesta WWW è in corso i frame vanno al passo del tempo reale, come nel gioco.
 		public static bool Run(float seconds, Func<bool> until = null) {
 			double fine = Time.tempoReale + seconds;
 			while (Time.tempoReale < fine && !Scena.uscito && (until == null || !until())) {
 				Scena.Frame(1f / 60);
-				if (WWW.inCorso > 0) Thread.Sleep(2);
+				if (WWW.inCorso > 0) Thread.Sleep(16);
 			}
 			return until != null && until();
 		}
