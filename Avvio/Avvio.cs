@@ -19,6 +19,7 @@ public static class Avvio {
 		controller.gestoreAds = oggettoAds;
 
 		Oggetto("GestoreShop", "GestoreShop", oggettoController).AddComponent<GestoreShop>();
+		Oggetto("AdMob", "AdMob", oggettoController).AddComponent<GestoreBanner>();
 
 		var oggettoClassifica = Oggetto("EasyLeaderboard", "Untagged", null);
 		oggettoClassifica.AddComponent<EasyLeaderboard>().nomeDatabase = "Giocatori";
