@@ -5,13 +5,14 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Ogni test parte da una scena vuota e da salvataggi vuoti; il web va a una porta chiusa di questa
+// Ogni test parte da una scena vuota e da salvataggi vuoti, in un file di questo processo (altre copie
+// del progetto fanno girare i loro test nello stesso momento); il web va a una porta chiusa di questa
 // macchina, o al server sostituto se il test lo accende.
 public abstract class Base : IDisposable {
 	ServerFinto server;
 
 	protected Base() {
-		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "gioco-test.prefs"));
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "gioco-test-" + Environment.ProcessId + ".prefs"));
 		Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:9");
 		Host.Clear();
 		PlayerPrefs.DeleteAll();
@@ -20,6 +21,7 @@ public abstract class Base : IDisposable {
 
 	public void Dispose() {
 		if (server != null) server.Ferma();
+		File.Delete(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE"));
 	}
 
 	protected void AccendiServer() {
