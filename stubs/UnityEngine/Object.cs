@@ -10,10 +10,7 @@ namespace UnityEngine {
 		internal string nome;
 		internal bool distrutto;
 
-		public string name {
-			get { return this is Component c ? c.gameObject.nome : nome; }
-			set { if (this is Component c) c.gameObject.nome = value; else nome = value; }
-		}
+		public string name { get { return this is Component c ? c.gameObject.nome : nome; } }
 
 		internal virtual bool Morto { get { return distrutto; } }
 
