@@ -27,6 +27,17 @@ public abstract class Base : IDisposable {
 		Environment.SetEnvironmentVariable("WWW_SERVER", server.Indirizzo);
 	}
 
+	// Un oggetto come lo tiene una scena: costruito inattivo, con i campi impostati, poi attivato
+	protected static T Nuovo<T>(Action<T> imposta = null) where T : Component, new() {
+		var g = new GameObject(typeof(T).Name);
+		g.SetActive(false);
+		g.AddComponent<RectTransform>();
+		T c = g.AddComponent<T>();
+		if (imposta != null) imposta(c);
+		g.SetActive(true);
+		return c;
+	}
+
 	internal static Controller Accendi() {
 		var controller = Avvio.ScenaIniziale().GetComponent<Controller>();
 		Assert.True(Host.Run(5, () => Application.loadedLevelName != ""));

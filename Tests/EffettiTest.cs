@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using static SchermateTest;
 
 // Gli effetti visivi (L3), le transizioni dell'interfaccia (L4) e i testi tradotti (L5).
 public class EffettiTest : Base {

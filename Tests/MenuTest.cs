@@ -34,15 +34,6 @@ public class MenuTest : Base {
 		finally { UnityPurchasing.paidInTests = false; }
 	}
 
-	static Pulsante NuovoPulsante(Action<GameObject, Pulsante> imposta) {
-		var g = new GameObject("Pulsante");
-		g.SetActive(false);
-		var pulsante = g.AddComponent<Pulsante>();
-		imposta(g, pulsante);
-		g.SetActive(true);
-		return pulsante;
-	}
-
 	static GameObject Figlio(string nome, GameObject padre) {
 		var g = new GameObject(nome);
 		g.transform.SetParent(padre.transform);
@@ -74,11 +65,11 @@ public class MenuTest : Base {
 	public void IlPulsanteMostraIValoriERimpicciolisceCambiandoLivello() {
 		var controller = Accendi();
 		(controller.nome, controller.bestScores[2], controller.autoSubmit, controller.volume) = ("Anna", 30, true, 0.3f);
-		var pulsante = NuovoPulsante((g, p) => {
-			g.AddComponent<InputField>();
-			g.AddComponent<Text>();
-			g.AddComponent<Toggle>();
-			p.scrollbarVolume = g.AddComponent<Scrollbar>();
+		var pulsante = Nuovo<Pulsante>(p => {
+			p.gameObject.AddComponent<InputField>();
+			p.gameObject.AddComponent<Text>();
+			p.gameObject.AddComponent<Toggle>();
+			p.scrollbarVolume = p.gameObject.AddComponent<Scrollbar>();
 			p.nomePredefinito = p.prendiScore = p.autoSubmit = true;
 			p.scoreDaPrendere = 2;
 		});
@@ -98,7 +89,7 @@ public class MenuTest : Base {
 	[Fact]
 	public void EscTornaIndietroApreIlMenuEsciEChiudeLoShop() {
 		Accendi();
-		NuovoPulsante((g, p) => p.scenaPrecedente = "MenuHome");
+		Nuovo<Pulsante>(p => p.scenaPrecedente = "MenuHome");
 		Host.Frame();
 		Host.PressKey(KeyCode.Escape);
 		string log = Log(() => Assert.True(Host.Run(1, () => Application.loadedLevelName == "MenuHome")));
@@ -108,7 +99,7 @@ public class MenuTest : Base {
 		var shop = new GameObject("MenuShop");
 		esci.SetActive(false);
 		shop.SetActive(false);
-		var pulsante = NuovoPulsante((g, p) => (p.menuEsci, p.menuShop) = (esci, shop));
+		var pulsante = Nuovo<Pulsante>(p => (p.menuEsci, p.menuShop) = (esci, shop));
 		Host.PressKey(KeyCode.Escape);
 		Host.Frame();
 		Assert.True(esci.activeSelf);
@@ -126,7 +117,7 @@ public class MenuTest : Base {
 	[Fact]
 	public void LeImpostazioniCambianoAutoSubmitEVolumeEFannoClick() {
 		var controller = Accendi();
-		var pulsante = NuovoPulsante((g, p) => p.scrollbarVolume = g.AddComponent<Scrollbar>());
+		var pulsante = Nuovo<Pulsante>(p => p.scrollbarVolume = p.gameObject.AddComponent<Scrollbar>());
 		Host.Frame();
 		pulsante.AutoSubmit();
 		Assert.True(controller.autoSubmit);
@@ -140,7 +131,7 @@ public class MenuTest : Base {
 
 	[Fact]
 	public void CheckNameAbilitaIlPulsanteSoloConUnNome() {
-		var pulsante = NuovoPulsante((g, p) => g.AddComponent<Button>());
+		var pulsante = Nuovo<Pulsante>(p => p.gameObject.AddComponent<Button>());
 		pulsante.CheckName("");
 		Assert.False(pulsante.GetComponent<Button>().interactable);
 		pulsante.CheckName("Anna");

@@ -9,17 +9,6 @@ using Xunit;
 // ogni test usa nomi suoi.
 public class SchermateTest : Base {
 
-	// Un oggetto come lo tiene una scena: costruito inattivo, con i campi impostati, poi attivato
-	internal static T Nuovo<T>(Action<T> imposta = null) where T : Component, new() {
-		var g = new GameObject(typeof(T).Name);
-		g.SetActive(false);
-		g.AddComponent<RectTransform>();
-		T c = g.AddComponent<T>();
-		if (imposta != null) imposta(c);
-		g.SetActive(true);
-		return c;
-	}
-
 	// Un prefab di riga o di scritta: inattivo nella scena, con RectTransform e Text
 	static GameObject Prefab(string tag) {
 		var g = new GameObject(tag);
