@@ -165,8 +165,7 @@ public class ManoTest : Base {
 		var mano = Livello.Gioca();
 		Assert.True(Host.Run(5, () => mano.controller.connessoServerAd));
 		mano.vite = 0;
-		// con un sale qualunque 300 somme in float si scostano da punti*salt e PunteggioCraccato scatta (non corretto qui)
-		mano.salt = 0.5f;
+		mano.salt = 0.3f;
 		Finisci(mano, 300);
 		Assert.True(mano.pannelloOneMoreLife.activeSelf);
 		mano.MostraRewardedAd();

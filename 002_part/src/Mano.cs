@@ -77,7 +77,7 @@ public class Mano : MonoBehaviour
 	public bool rewardedAdPronto;
 	
 	public float salt;
-	public float ekafErocs;
+	public double ekafErocs;
 	
 	public SpriteRenderer spriteSu;
 	public SpriteRenderer spriteGiu;
@@ -832,7 +832,7 @@ private	GameObject oldPetalo;
 
 	public bool PunteggioCraccato ()
 		{
-		return (Mathf.Approximately(punti * salt, ekafErocs) ? false : true);
+		return (Mathf.Approximately(punti * salt, (float)ekafErocs) ? false : true);
 		}
 		
 	public void CaricaPunteggio ()
