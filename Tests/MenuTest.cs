@@ -110,6 +110,10 @@ public class MenuTest : Base {
 		Host.PressKey(KeyCode.Escape);
 		Host.Frame();
 		Assert.False(shop.activeSelf || esci.activeSelf);
+		pulsante.menuShop = null;
+		Host.PressKey(KeyCode.Escape);
+		Host.Frame();
+		Assert.True(esci.activeSelf);
 		pulsante.Esci();
 		Assert.True(Host.quitRequested);
 	}

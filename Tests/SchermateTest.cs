@@ -133,12 +133,15 @@ public class SchermateTest : Base {
 	}
 
 	[Fact]
-	public void PulsanteRicaricaSiNascondeQuandoCeUnBadge() {
+	public void PulsanteRicaricaSiNascondeFinCheCeUnBadge() {
 		var ricarica = Nuovo<PulsanteRicarica>();
 		Host.Frame();
-		Assert.True(ricarica.gameObject.activeSelf);
-		new GameObject("Riga").tag = "Badge";
+		Assert.Equal(Vector3.one, ricarica.transform.localScale);
+		var badge = new GameObject("Riga") { tag = "Badge" };
 		Host.Frame();
-		Assert.False(ricarica.gameObject.activeSelf);
+		Assert.Equal(Vector3.zero, ricarica.transform.localScale);
+		UnityEngine.Object.Destroy(badge);
+		Host.Run(0.1f);
+		Assert.Equal(Vector3.one, ricarica.transform.localScale);
 	}
 }

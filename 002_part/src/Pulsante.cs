@@ -143,7 +143,7 @@ public class Pulsante : MonoBehaviour
         }
 
         //pulsanti escape per menù in-game
-        if (menuEsci && !menuShop.activeSelf && Input.GetKeyDown(KeyCode.Escape) == true && menuEsci.activeSelf == false)
+        if (menuEsci && (!menuShop || !menuShop.activeSelf) && Input.GetKeyDown(KeyCode.Escape) == true && menuEsci.activeSelf == false)
         {
             menuEsci.SetActive(true);
         }

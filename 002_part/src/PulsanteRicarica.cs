@@ -4,25 +4,27 @@ using UnityEngine.UI;
 [System.Serializable]
 public class PulsanteRicarica : MonoBehaviour
 {
+	private Vector3 scalaIniziale;
+
 	//****************************FUNZIONE START***************************
 	
 	//Funzione start
 	public void  Start()
 	{
-		
+		scalaIniziale = transform.localScale;
 	}
 	
 	//****************************FUNZIONE UPDATE***************************
 	
 	public void  Update()
 	{
-		//pulsante attivo quando non ci sono badge
-		if(gameObject.activeSelf==true)
+		//pulsante visibile quando non ci sono badge (nascosto con la scala: un oggetto inattivo non riceve Update)
+		if(transform.localScale!=Vector3.zero)
 			if(GameObject.FindGameObjectWithTag("Badge")!=null)
-				gameObject.SetActive(false);
-		if(gameObject.activeSelf==false)
+				transform.localScale = Vector3.zero;
+		if(transform.localScale==Vector3.zero)
 			if(GameObject.FindGameObjectWithTag("Badge")==null)
-				gameObject.SetActive(true);
+				transform.localScale = scalaIniziale;
 		
 	}
 }
