@@ -92,6 +92,10 @@ public class EffettiTest : Base {
 		Assert.Equal(new[] { (1f, 10f, 20f, 0f), (0f, 10f, 120f, 0.71f) }, stati);
 		Assert.False(t.gameObject.activeSelf);
 		Assert.Equal((1f, 10f, 20f, 0f), stato());
+		t.onEnable = true;
+		t.Appari();
+		Host.Run(1);
+		Assert.Equal(3, stati.Count);
 	}
 
 	[Fact]

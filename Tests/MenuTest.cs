@@ -188,6 +188,7 @@ public class MenuTest : Base {
 
 	[Fact]
 	public void IlMenuShopTogliGliOverlayDelleManiComprateEEquipaggia() {
+		Nuovo<GestoreShopMenu>().AggiornaShop();
 		var controller = Accendi();
 		var menu = MenuShop();
 		controller.maniComprate[1] = true;

@@ -167,6 +167,11 @@ public class OnlineTest : Base {
 		Host.Frame();
 		Assert.Equal(2, classifica.classificaMensile.Length);
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Riga").Length);
+		Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:9");
+		foreach (var tipo in new[] { "All", "Month" }) {
+			classifica.CambiaModalita(tipo);
+			Assert.True(Host.Run(10, () => !classifica.bloccaTasti.activeSelf && !classifica.isDownloading));
+		}
 	}
 
 	[Fact]

@@ -10,7 +10,8 @@ public class GestoreShopMenu : MonoBehaviour {
 	private Controller controller;
 
 	void OnEnable () {
-		controller = GameObject.FindGameObjectWithTag("Controller").GetComponent<Controller>();
+		if (GameObject.FindGameObjectWithTag("Controller"))
+			controller = GameObject.FindGameObjectWithTag("Controller").GetComponent<Controller>();
 		AggiornaShop();
 	}
 
@@ -33,9 +34,9 @@ public class GestoreShopMenu : MonoBehaviour {
 
 		Debug.Log("AGGIORNA SHOP");
 
-		Debug.Log("Mano nera" + controller.maniComprate[1]);
-
 		if (controller) {
+
+			Debug.Log("Mano nera" + controller.maniComprate[1]);
 
 			for(int i = 0; i < controller.maniComprate.Length; i++) {
 				if (controller.maniComprate[i])

@@ -98,6 +98,7 @@ public class Leaderboard : MonoBehaviour {
 				}
 			}
 		}
+		isDownloading = false;
 	}
 
 	public void CaricaBestPlayers() {
@@ -109,7 +110,7 @@ public class Leaderboard : MonoBehaviour {
 		isDownloading = true;
 		classificaGlobale = new RigaClasse[0];
 		ScaricaBestPlayers();
-		while(classificaGlobale.Length <= 0) {
+		while(isDownloading && classificaGlobale.Length <= 0) {
 			yield return null;
 		}
 		Popola();
@@ -126,7 +127,7 @@ public class Leaderboard : MonoBehaviour {
 		isDownloading = true;
 		classificaMensile = new RigaClasse[0];
 		ScaricaBestScores();
-		while(classificaMensile.Length <= 0) {
+		while(isDownloading && classificaMensile.Length <= 0) {
 			yield return null;
 		}
 		Popola();
@@ -160,6 +161,7 @@ public class Leaderboard : MonoBehaviour {
 				}
 			}
 		}
+		isDownloading = false;
 	}
 
 	public void CambiaModalita(string tipo) {

@@ -20,6 +20,8 @@ public class SubmitScoreMio : MonoBehaviour {
 	}
 
 	public void SpedisciPunteggio () {
+		if (!controller)
+			return;
 		int bestScore = 0;
 		if (controller.lastScoreUltimo >= controller.bestScores[0])
 			bestScore = 1;

@@ -227,7 +227,12 @@ public class TransizioniUI : MonoBehaviour
         if (!animazioneInEntrata) return;
         if (LeanTween.isTweening(gameObject)) return;
 
-        if (!gameObject.activeSelf) gameObject.SetActive(true);
+        if (!gameObject.activeSelf)
+        {
+            //con onEnable l'attivazione chiama già Appari da OnEnable
+            gameObject.SetActive(true);
+            if (onEnable) return;
+        }
 
         CalcolaTempoAnimazione(TipoAnimazione.apparizione);
 
