@@ -94,7 +94,7 @@ public class Leaderboard : MonoBehaviour {
 				classificaGlobale = new RigaClasse[riga.Length];
 				for(int i = 0; i < riga.Length; i++) {
 					string[] temp2 = riga[i].Split('_');
-					classificaGlobale[i] = new RigaClasse(int.Parse(temp2[0]), temp2[1], int.Parse(temp2[2]));
+					classificaGlobale[i] = new RigaClasse(int.Parse(temp2[0]), string.Join("_", temp2, 1, temp2.Length - 2), int.Parse(temp2[temp2.Length - 1]));
 				}
 			}
 		}
@@ -157,7 +157,7 @@ public class Leaderboard : MonoBehaviour {
 				classificaMensile = new RigaClasse[riga.Length];
 				for(int i = 0; i < riga.Length; i++) {
 					string[] temp2 = riga[i].Split('_');
-					classificaMensile[i] = new RigaClasse(int.Parse(temp2[0]), temp2[1], int.Parse(temp2[2]));
+					classificaMensile[i] = new RigaClasse(int.Parse(temp2[0]), string.Join("_", temp2, 1, temp2.Length - 2), int.Parse(temp2[temp2.Length - 1]));
 				}
 			}
 		}

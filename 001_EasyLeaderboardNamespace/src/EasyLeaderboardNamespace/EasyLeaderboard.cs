@@ -126,8 +126,9 @@ namespace EasyLeaderboardNamespace{
 
 			} else if (www.isDone) {
 				Debug.Log ("♣ Posizione ritirata!: " + www.text);
-				if (callbackSuccesso != null && !string.IsNullOrEmpty (www.text)) {
-					callbackSuccesso (int.Parse (www.text));
+				int posizione;
+				if (callbackSuccesso != null && int.TryParse (www.text, out posizione)) {
+					callbackSuccesso (posizione);
 				}
 			}
 			isGettingPosition = false;
@@ -213,8 +214,9 @@ namespace EasyLeaderboardNamespace{
 				}
 			} else if (www.isDone) {
 				Debug.Log ("♣ ID giocatore: " + www.text);
-				if (callbackSuccesso != null) {
-					callbackSuccesso (int.Parse (www.text));
+				int id;
+				if (callbackSuccesso != null && int.TryParse (www.text, out id)) {
+					callbackSuccesso (id);
 				}
 			}
 			isRegisteringGiocatore = false;
@@ -276,8 +278,8 @@ namespace EasyLeaderboardNamespace{
 		string[] stringhe = stringa.Split ('_');
 		string stringaId = stringhe [0];
 		string stringaPosizione = stringhe [1];
-		string stringaUsername = stringhe [2];
-		string stringaScore = stringhe [3];
+		string stringaUsername = string.Join ("_", stringhe, 2, stringhe.Length - 3);
+		string stringaScore = stringhe [stringhe.Length - 1];
 
 		stringaId = stringaId.Trim ('_');
 		stringaPosizione = stringaPosizione.Trim ('_');
@@ -299,7 +301,7 @@ namespace EasyLeaderboardNamespace{
 	}
 
 	public static ClasseRigaLeaderboard[] GiocatoriScaricati(string stringa){
-		string[] stringhe = stringa.Split ('*');
+		string[] stringhe = stringa.Split (new char[] { '*' }, System.StringSplitOptions.RemoveEmptyEntries);
 
 		for (int i = 0; i < stringhe.Length; i++) {
 			stringhe [i] = stringhe [i].Trim ('*');
