@@ -19,26 +19,23 @@ public class Ingrandisci : MonoBehaviour
     // Update is called once per frame
     public virtual void Update()
     {
-        if (!(this.gradi < 360))
+        if (!(gradi < 360))
         {
-            this.gradi = 0;
+            gradi = 0;
         }
-        this.gradi += Time.deltaTime * this.velocita; 
+        gradi += Time.deltaTime * velocita; 
         //facciamo variare le proporzioni attuali del pulsante start quadratico  con il seno di grado
         // x scala 
-        Vector3 temp_v1 = transform.localScale;
-        float temp_f1 = this.iniz.x + Mathf.Abs(Mathf.Sin(gradi * Mathf.Deg2Rad)) * ScaleAmountX;
-        temp_v1.x = temp_f1;
-        transform.localScale = temp_v1;
+        Vector3 scala = transform.localScale;
+        scala.x = iniz.x + Mathf.Abs(Mathf.Sin(gradi * Mathf.Deg2Rad)) * ScaleAmountX;
+        transform.localScale = scala;
         //y scala
-        temp_f1 = this.iniz.y + Mathf.Abs(Mathf.Sin(gradi * Mathf.Deg2Rad)) * ScaleAmountY;
-        temp_v1 = transform.localScale;
-        temp_v1.y = temp_f1;
-        transform.localScale = temp_v1;
+        scala = transform.localScale;
+        scala.y = iniz.y + Mathf.Abs(Mathf.Sin(gradi * Mathf.Deg2Rad)) * ScaleAmountY;
+        transform.localScale = scala;
         //z scala
-        float temp_f2 = this.iniz.z + Mathf.Abs(Mathf.Sin(gradi * Mathf.Deg2Rad)) * ScaleAmountZ;
-        Vector3 temp_v2 = transform.localScale;
-        temp_v2.z = temp_f2;
-        transform.localScale = temp_v2;
+        scala = transform.localScale;
+        scala.z = iniz.z + Mathf.Abs(Mathf.Sin(gradi * Mathf.Deg2Rad)) * ScaleAmountZ;
+        transform.localScale = scala;
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,22 +5,22 @@ using UnityEngine.UI;
 public class LocalizedText : MonoBehaviour {
 
     [TextArea(3, 10)]
-    public String inglese;
+    public string inglese;
     [TextArea(3, 10)]
-    public String italiano;
+    public string italiano;
     public int resize;
     // Use this for initialization
     public virtual void Start () {
         string lingua = Application.systemLanguage.ToString();
         if (lingua == "Italian")
         {
-            ((Text)gameObject.GetComponent(typeof(Text))).text = italiano;
+            GetComponent<Text>().text = italiano;
             if (resize != 0)
-                ((Text)gameObject.GetComponent(typeof(Text))).fontSize = resize;
+                GetComponent<Text>().fontSize = resize;
         }
         else
         {
-            ((Text)gameObject.GetComponent(typeof(Text))).text = inglese;
+            GetComponent<Text>().text = inglese;
         }
     }
 }

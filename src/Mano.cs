@@ -88,7 +88,7 @@ public class Mano : MonoBehaviour
 private	GameObject oldPetalo;
 	public IEnumerator Start () 
 		{
-		if(GameObject.FindGameObjectWithTag("Controller"))	controller = (Controller) GameObject.FindGameObjectWithTag("Controller").GetComponent("Controller");
+		if(GameObject.FindGameObjectWithTag("Controller"))	controller = GameObject.FindGameObjectWithTag("Controller").GetComponent<Controller>();
 		
 		salt = Random.value;
 		
@@ -242,8 +242,8 @@ private	GameObject oldPetalo;
 					vite -=1;
 
 					CameraHit(1);
-					((AudioSource)gameObject.GetComponent(typeof(AudioSource))).clip = suoni[0];
-					((AudioSource)gameObject.GetComponent(typeof(AudioSource))).Play();
+					GetComponent<AudioSource>().clip = suoni[0];
+					GetComponent<AudioSource>().Play();
 
 
 				
@@ -832,7 +832,7 @@ private	GameObject oldPetalo;
 
 	public bool PunteggioCraccato ()
 		{
-		return (Mathf.Approximately(punti * salt, (float)ekafErocs) ? false : true);
+		return !Mathf.Approximately(punti * salt, (float)ekafErocs);
 		}
 		
 	public void CaricaPunteggio ()

@@ -18,7 +18,7 @@ public class MoveLean : MonoBehaviour
 	{
         yield return new WaitForSeconds(delay);
 		
-		LeanTween.move((RectTransform)gameObject.GetComponent (typeof(RectTransform)),vettore,tempo).setEase(easeType).setUseEstimatedTime(true);
+		LeanTween.move(GetComponent<RectTransform>(),vettore,tempo).setEase(easeType).setUseEstimatedTime(true);
 	}
 
     //****************************FUNZIONE UPDATE***************************

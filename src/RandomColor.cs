@@ -29,12 +29,8 @@ public class RandomColor : MonoBehaviour {
 		}
 
         //scelta colore
-		SpriteRenderer sprite = null;
-		int choice;
-		
-		choice = Random.Range (0, colori.Length);
-		sprite = (SpriteRenderer)gameObject.GetComponent (typeof(SpriteRenderer));
-		sprite.color = colori [choice];
+		int choice = Random.Range (0, colori.Length);
+		GetComponent<SpriteRenderer>().color = colori [choice];
         
     }
 

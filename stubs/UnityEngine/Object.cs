@@ -128,18 +128,6 @@ namespace UnityEngine {
 			return default(T);
 		}
 
-		public Component GetComponent(Type type) {
-			foreach (var c in componenti)
-				if (type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-
-		public Component GetComponent(string type) {
-			foreach (var c in componenti)
-				if (c.GetType().Name == type) return c;
-			return null;
-		}
-
 		public void SendMessage(string methodName) { Scena.Messaggio(this, methodName, new object[0]); }
 
 		public void SendMessage(string methodName, object value) { Scena.Messaggio(this, methodName, new object[] { value }); }
