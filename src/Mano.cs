@@ -390,10 +390,10 @@ private	GameObject oldPetalo;
 
 		
 		yield return new WaitForSeconds(0.32f);
-		var Inventory = GameObject.FindGameObjectsWithTag("Petalo");
+		var petali = GameObject.FindGameObjectsWithTag("Petalo");
 
-		for (var i = 0; i < Inventory.Length; i ++)
-		Destroy (Inventory[i]);
+		for (var i = 0; i < petali.Length; i ++)
+		Destroy (petali[i]);
 
 		Mondo();
 		
